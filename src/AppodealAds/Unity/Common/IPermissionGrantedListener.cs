@@ -1,0 +1,12 @@
+/*
+ * Callbacks that carry integer results of storage and coarse-location permission requests.
+ */
+namespace AppodealAds.Unity.Common
+{
+	public interface IPermissionGrantedListener
+	{
+		void writeExternalStorageResponse (int result);
+
+		void accessCoarseLocationResponse (int result);
+	}
+}
