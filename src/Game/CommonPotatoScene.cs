@@ -104,7 +104,7 @@ namespace Branovia.PotatoBaron.Game
             Quit();
         }
 
-        public void SetMoneyCount(long count, bool animated)
+        public void SetMoneyCount(long count, bool animated = true)
         {
             // The sound plays only for an animated change to a different value: going from 50 to
             // 80 plays the up sound, and 80 to 80 plays nothing.
@@ -137,19 +137,19 @@ namespace Branovia.PotatoBaron.Game
             _potatoCounterText.SetRealValue(_potatoCount, animated);
         }
 
-        public void AddPotatoCount(long addedCount, bool animated)
+        public void AddPotatoCount(long addedCount, bool animated = true)
         {
             _potatoCount += addedCount;
             _potatoCounterText.SetRealValue(_potatoCount, animated);
         }
 
-        public void SetVegetablesCount(long count, bool animated)
+        public void SetVegetablesCount(long count, bool animated = true)
         {
             _vegetablesCount = count;
             _vegetablesCounterText.SetRealValue(_vegetablesCount, animated);
         }
 
-        public void AddVegetablesCount(long addedCount, bool animated)
+        public void AddVegetablesCount(long addedCount, bool animated = true)
         {
             _vegetablesCount += addedCount;
             _vegetablesCounterText.SetRealValue(_vegetablesCount, animated);

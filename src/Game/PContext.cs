@@ -53,7 +53,7 @@ namespace Branovia.PotatoBaron.Game
 		        // Scores are submitted on sign-in only when money is above 1000.
 		        if (moneyCount > 1000)
 		        {
-		            ServicesHelper.SendScore("YOUR_LEADERBOARD_ID", moneyCount);
+		            ServicesHelper.SendScore(PConstants.LeaderboardMoney, moneyCount);
 		        }
 		    }
 		}

@@ -84,7 +84,7 @@ namespace Branovia.PotatoBaron.Game
 
 		private void ShowLeaderboards()
 		{
-			Context.ServicesHelper.ShowLeaderbord("YOUR_LEADERBOARD_ID", OnServicecsActionCompleted);
+			Context.ServicesHelper.ShowLeaderbord(PConstants.LeaderboardMoney, OnServicecsActionCompleted);
 		}
 
 		private void OnServicecsActionCompleted(bool success)

@@ -3,7 +3,7 @@ using Branovia.PotatoBaron.Game.Potato;
 using Branovia.PotatoBaron.Game.Shop;
 using Branovia.PotatoBaron.Game.Upgrades;
 using System.Linq;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Game.Tasks;
 using System.Collections.Generic;
 

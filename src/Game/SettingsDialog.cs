@@ -4,7 +4,7 @@ using Branovia.PotatoBaron.Game.Shop;
 using Branovia.PotatoBaron.Game.Tasks;
 using Branovia.PotatoBaron.Library;
 using Branovia.PotatoBaron.Library.Common;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using Branovia.PotatoBaron.Library.View;
 using System;
@@ -262,7 +262,7 @@ namespace Branovia.PotatoBaron.Game
 
         private void SignOutServices()
         {
-            ServicesHelper.SignInServices(OnServicecsActionCompleted);
+            ServicesHelper.SignOutServices(OnServicecsActionCompleted);
         }
 
         /// <summary>

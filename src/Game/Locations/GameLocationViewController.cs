@@ -206,7 +206,7 @@ namespace Branovia.PotatoBaron.Game.Locations
 			Debug.Log("[GameLocationController] ShowBuyDialog : ");
 			var shopItem = UpgradeShopItemsContainer.Get(purchase);
 			var dialog = FindObjectOfType<DialogsContainer>().ShowTwoButtonsDialog(shopItem.NameKey, "\n", 
-				new Tuple<string, object[]>(shopItem.DescriptionKey, null), new Tuple<string, object[]>("price_format", new object[] { shopItem.Price}), 
+				new[] { new Tuple<string, object[]>(shopItem.DescriptionKey, null), new Tuple<string, object[]>("price_format", new object[] { shopItem.Price}) }, 
 				() =>
 				{
 					// Money is checked again on confirm because the balance may have changed since
@@ -216,7 +216,7 @@ namespace Branovia.PotatoBaron.Game.Locations
 						// Money is deducted before the item is marked purchased; the returned
 						// balance feeds the money display below.
 						var moneyCount = PlayerState.AppendMoneyCount(-shopItem.Price);
-						ShopUtils.SetPurchasedOrAdd(shopItem);
+						ShopUtils.SetPurchasedOrAdd(shopItem, true);
 						UpdateLocationState();
 						UpdateUpgradesState();
 						GetComponent<CommonPotatoScene>().SetMoneyCount(moneyCount);

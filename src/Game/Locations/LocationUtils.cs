@@ -1,7 +1,7 @@
 using System.Linq;
 using Branovia.PotatoBaron.Game.Shop;
 using Branovia.PotatoBaron.Game.Tasks;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Utils;
 using UnityEngine;
 using Random = System.Random;

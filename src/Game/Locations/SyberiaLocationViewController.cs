@@ -1,4 +1,4 @@
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 
 namespace Branovia.PotatoBaron.Game.Locations
 {

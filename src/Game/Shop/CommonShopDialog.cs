@@ -1,7 +1,7 @@
 using Branovia.PotatoBaron.Game.Tasks;
 using Branovia.PotatoBaron.Game.Tasks.Achievements;
 using Branovia.PotatoBaron.Library.Common;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using Branovia.PotatoBaron.Library.View;
 using Branovia.PotatoBaron.Shop;
@@ -158,7 +158,7 @@ namespace Branovia.PotatoBaron.Game.Shop
             // dialog's format argument.
             FindObjectOfType<DialogsContainer>().ShowOneButtonDialog("shop_dialog_blocked_title", "shop_dialog_blocked_message", new object[]
             {
-                string.Join(", ", UpgradeShopItemsContainer.Get(item.Purchase).MissingDependencies.Select(p => LocaleHelper.GetText(UpgradeShopItemsContainer.Get(p).NameKey)).ToArray())
+                string.Join(", ", UpgradeShopItemsContainer.Get(item.Purchase).GetMissingDepencies().Select(p => LocaleHelper.GetText(UpgradeShopItemsContainer.Get(p).NameKey)).ToArray())
             });
         }
 

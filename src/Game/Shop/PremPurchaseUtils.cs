@@ -1,7 +1,7 @@
 using System;
 using Branovia.PotatoBaron.Game.Effects;
 using Branovia.PotatoBaron.Game.Locations;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using UnityEngine;
 
 namespace Branovia.PotatoBaron.Game.Shop {
@@ -129,7 +129,7 @@ namespace Branovia.PotatoBaron.Game.Shop {
         private static void AddMoneyCount(long count) {
             var money = PlayerState.AppendMoneyCount(count);
             if (money > 1000) {
-                ServicesHelper.SendScore("LEADERBOARD_ID_PLACEHOLDER", money);
+                ServicesHelper.SendScore(PConstants.LeaderboardMoney, money);
             }
             LocationUtils.UpdateLockState();
         }

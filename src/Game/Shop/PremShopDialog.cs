@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Branovia.PotatoBaron.Game.Shop.View;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using Branovia.PotatoBaron.Library.View;
 using UnityEngine;

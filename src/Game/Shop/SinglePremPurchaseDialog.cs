@@ -1,5 +1,5 @@
 using Branovia.PotatoBaron.Game.Shop.View;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Branovia.PotatoBaron.Game.Locations;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using Branovia.PotatoBaron.Library.View;
 using UnityEngine;

@@ -19,7 +19,7 @@ namespace Branovia.PotatoBaron.Library.Collections
             return result;
         }
         
-        public static T RandomItem<T>(T[] items)
+        public static T RandomItem<T>(this T[] items)
         {
             return items[Random.Range(0, items.Length)];
         }

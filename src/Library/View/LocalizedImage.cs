@@ -3,7 +3,7 @@
  * the image to that sprite's native size. When no entry matches, the sprite is cleared.
  */
 using System;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using UnityEngine;
 using UnityEngine.UI;
 

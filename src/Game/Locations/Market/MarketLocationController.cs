@@ -4,7 +4,7 @@ using Branovia.PotatoBaron.Game.Potato;
 using Branovia.PotatoBaron.Game.Tasks;
 using Branovia.PotatoBaron.Game.Tasks.Achievements;
 using Branovia.PotatoBaron.Game.Shop;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using Branovia.PotatoBaron.Library.Utils;
 using UnityEngine;
@@ -86,7 +86,7 @@ namespace Branovia.PotatoBaron.Game.Locations.Market
 			GetComponent<CommonPotatoScene>().SetMoneyCount(money);
 			// Scores are only sent to the leaderboard once the balance exceeds 1000.
 			if (money > 1000)
-				ServicesHelper.SendScore("LEADERBOARD_ID", money);
+				ServicesHelper.SendScore(PConstants.LeaderboardMoney, money);
 			LocationUtils.UpdateLockState();
 		}
 
@@ -106,7 +106,7 @@ namespace Branovia.PotatoBaron.Game.Locations.Market
 			GetComponent<CommonPotatoScene>().AddVegetablesCount(-count);
 			GetComponent<CommonPotatoScene>().SetMoneyCount(money);
 			if (money > 1000)
-				ServicesHelper.SendScore("LEADERBOARD_ID", money);
+				ServicesHelper.SendScore(PConstants.LeaderboardMoney, money);
 			LocationUtils.UpdateLockState();
 		}
 

@@ -4,7 +4,7 @@ using Branovia.PotatoBaron.Game.Shop;
 using Branovia.PotatoBaron.Game.Potato;
 using Branovia.PotatoBaron.Game.Effects;
 using Branovia.PotatoBaron.Game.Locations;
-using Branovia.PotatoBaron.Library.Common.Context;
+using static Branovia.PotatoBaron.Library.Common.Context;
 using UnityEngine;
 
 namespace Branovia.PotatoBaron.Game.Tasks.Achievements
