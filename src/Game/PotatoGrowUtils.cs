@@ -109,7 +109,7 @@ namespace Branovia.PotatoBaron.Game
         }
 
         /// <summary>
-        /// Only Slot1 can yield a vegetable, with a chance of 0.001 after the vegetable task is
+        /// Only HomeManual can yield a vegetable, with a chance of 0.001 after the vegetable task is
         /// complete.
         /// </summary>
         public static float GetVegetableProbability(PotatoSlotGroup slotGroup)
@@ -118,7 +118,7 @@ namespace Branovia.PotatoBaron.Game
             {
                 return 0;
             }
-            return slotGroup == PotatoSlotGroup.Slot1 ? 0.001f : 0;
+            return slotGroup == PotatoSlotGroup.HomeManual ? 0.001f : 0;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Branovia.PotatoBaron.Library.View;
-using Branovia.BitcoinDealer.Library.View;
 using System.Collections.Generic;
 using System.Linq;
 using Branovia.PotatoBaron.Library.Collections;

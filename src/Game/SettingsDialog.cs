@@ -3,7 +3,6 @@ using Branovia.PotatoBaron.Game.Locations;
 using Branovia.PotatoBaron.Game.Shop;
 using Branovia.PotatoBaron.Game.Tasks;
 using Branovia.PotatoBaron.Library;
-using Branovia.PotatoBaron.Library.Common;
 using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using Branovia.PotatoBaron.Library.View;

@@ -260,7 +260,7 @@ namespace Branovia.PotatoBaron.Game.Locations
 				_locationSlider.SetExpanded(false);
 			}
 			_fieldShopButton.image.color = _openedColor;
-			_currentConflictingDialog = FindObjectOfType<PotatoDialogsContainer>().ShowCommonShopDialog(UpgradeShopItemsContainer.Get(_locationItem.FieldShopItems), PremShopItemsContainer.Get(), dialog =>
+			_currentConflictingDialog = FindObjectOfType<PotatoDialogsContainer>().ShowCommonShopDialog(UpgradeShopItemsContainer.Get(_locationItem.FieldShopItems), PremShopItemsContainer.GetAll(), dialog =>
 			{
 				_currentConflictingDialog = null;
 				_fieldShopButton.image.color = _normalColor;

@@ -1,6 +1,5 @@
 using Branovia.PotatoBaron.Game.Tasks;
 using Branovia.PotatoBaron.Game.Tasks.Achievements;
-using Branovia.PotatoBaron.Library.Common;
 using static Branovia.PotatoBaron.Library.Common.Context;
 using Branovia.PotatoBaron.Library.Dialogs;
 using Branovia.PotatoBaron.Library.View;
@@ -156,7 +155,7 @@ namespace Branovia.PotatoBaron.Game.Shop
         {
             // Lists the localized names of the missing dependencies, joined by commas, as the
             // dialog's format argument.
-            FindObjectOfType<DialogsContainer>().ShowOneButtonDialog("shop_dialog_blocked_title", "shop_dialog_blocked_message", new object[]
+            FindObjectOfType<DialogsContainer>().ShowOneButtonDialog("shop_dialog_blocked_title", null, "shop_dialog_blocked_message", new object[]
             {
                 string.Join(", ", UpgradeShopItemsContainer.Get(item.Purchase).GetMissingDepencies().Select(p => LocaleHelper.GetText(UpgradeShopItemsContainer.Get(p).NameKey)).ToArray())
             });

@@ -108,12 +108,16 @@ namespace Branovia.PotatoBaron.Library.Data
         /// </summary>
         public void ApplyData(Dictionary<Type, object[]> data)
         {
-            Clear();
+            // One transaction, so the table is never left half replaced.
+            Open();
+            _db.Execute("BEGIN");
+            _db.Execute("DELETE FROM HashedLong");
             if (data.TryGetValue(typeof(HashedLong), out var rows))
             {
                 foreach (var row in rows)
                     _db.InsertOrReplace(row);
             }
+            _db.Execute("COMMIT");
             Load();
         }
 

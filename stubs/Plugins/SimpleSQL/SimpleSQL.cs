@@ -46,6 +46,7 @@ namespace SimpleSQL
         public List<T> Query<T>(string sql, params object[] args) where T : new()
         {
             var rows = new List<T>();
+            var properties = Columns(typeof(T)).ToList();
             using (var command = Command(sql, args))
             using (var reader = command.ExecuteReader())
             {
@@ -54,7 +55,7 @@ namespace SimpleSQL
                     var row = new T();
                     for (var i = 0; i < reader.FieldCount; i++)
                     {
-                        var property = Columns(typeof(T)).FirstOrDefault(p =>
+                        var property = properties.FirstOrDefault(p =>
                             string.Equals(p.Name, reader.GetName(i), StringComparison.OrdinalIgnoreCase));
                         if (property != null && !reader.IsDBNull(i))
                         {

@@ -1,7 +1,5 @@
 using System.Collections;
-using Branovia.BitcoinDealer.Library.View;
 using Branovia.PotatoBaron.Library.View;
-using Branovia.PotatoBaron.Library.View.ProgressButton;
 using UnityEngine;
 
 namespace Branovia.PotatoBaron.Game.Potato.View

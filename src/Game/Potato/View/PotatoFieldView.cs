@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Branovia.PotatoBaron.Library.View;
-using Branovia.PotatoBaron.Library.View.ProgressButton;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
