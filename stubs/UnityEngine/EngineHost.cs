@@ -166,12 +166,16 @@ namespace UnityEngine
             _inFrame = true;
             Input._down = Input._next;
             Input._next = new HashSet<KeyCode>();
-            var live = All.Where(g => !g._destroyed && !g.IsPrefab && g.activeInHierarchy)
-                .SelectMany(g => g._components.OfType<Behaviour>()).ToList();
-            foreach (var b in live)
+            // Behaviours made by a Start are started in the same frame.
+            List<Behaviour> live, starting;
+            do
             {
-                if (b._onEnabled && !b._started && !b._destroyed && !b._dying && !b._gameObject.IsDying)
+                live = All.Where(g => !g._destroyed && !g.IsPrefab && g.activeInHierarchy)
+                    .SelectMany(g => g._components.OfType<Behaviour>()).ToList();
+                starting = live.Where(b => b._onEnabled && !b._started && !b._dying && !b._gameObject.IsDying).ToList();
+                foreach (var b in starting)
                 {
+                    if (b._started || !b._onEnabled || b._destroyed) continue;
                     // As the engine does when an object starts in a running, focused app.
                     b._started = true;
                     Call(b, "OnApplicationPause", false);
@@ -179,6 +183,7 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             }
+            while (starting.Count > 0);
             foreach (var b in live)
             {
                 if (b._started && b._onEnabled && !b._destroyed && !b._dying && !b._gameObject.IsDying) Call(b, "Update");
