@@ -145,6 +145,11 @@ namespace Branovia.PotatoBaron.Game {
 					}
 				}
 
+				// No next state can be drawn (its chance is 0 or less): the field stays as it is.
+				if (totalProbability <= 0) {
+					break;
+				}
+
 				if (PotatoStateItemsContainer.HealPotatoStates.Contains(slotInfo.StateItem.State) && progress < slotInfo.StateItem.MaxFieldProgress) {
 					_taskController.OnFieldWentWrong(slotInfo.Slot);
 				}

@@ -10,8 +10,14 @@ namespace Branovia.PotatoBaron.Library.Utils
         private static readonly System.Random _random = new System.Random();
 
         /// <summary>
-        /// Rounds up: 30.1 gives 31.
+        /// Rounds up: 30.1 gives 31. A float is first taken at its own precision, so a product such
+        /// as 90 * 4.3f (387.00003) gives 387.
         /// </summary>
+        public static long Ceil(float value)
+        {
+            return (long) Math.Ceiling((decimal) value);
+        }
+
         public static long Ceil(double value)
         {
             return (long) Math.Ceiling(value);

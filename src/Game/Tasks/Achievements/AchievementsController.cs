@@ -64,7 +64,7 @@ namespace Branovia.PotatoBaron.Game.Tasks.Achievements
             // upgrade counter.
             if (SeedFieldPurchases.Contains(purchase))
             {   
-                if (location == Location.Home)
+                // Seed fields of every location are checked in this block.
                 {
                     if (purchase == Purchase.HomeSeedField2)
                     {
@@ -87,8 +87,6 @@ namespace Branovia.PotatoBaron.Game.Tasks.Achievements
                         OnAchievementCompleted(Achievement.MarsSeedField);
                     }
                     
-                    // Nested inside the Home-only branch, so location can never be Forest here and
-                    // this check cannot pass as written.
                     if (location == Location.Forest && 
                         LocationItemsContainer.Get(Location.Forest).FieldShopItems.All(ShopUtils.IsPurchased))
                     {
@@ -316,12 +314,12 @@ namespace Branovia.PotatoBaron.Game.Tasks.Achievements
         }
 
         /// <summary>
-        /// Shows at most one queued achievement per call; the rest are shown one by one as OnHidden
-        /// fires for each closed panel.
+        /// Shows at most one queued achievement per call, and none while a panel is open; the rest
+        /// are shown one by one as OnHidden fires for each closed panel.
         /// </summary>
         private void ShowTaskIfHave()
         {
-            if (_achievementsToShow.Count == 0)
+            if (_achievementsToShow.Count == 0 || _currentTaskView != null)
             {
                 return;
             }
