@@ -252,6 +252,9 @@ namespace Game.Tests
 
             Player.Click("btn_sign_in");
             Assert.True(Shown("btn_sign_out"));
+            Player.Click("btn_sign_out");
+            Assert.False(NPBinding.GameServices.LocalUser.IsAuthenticated);
+            Assert.True(Shown("btn_sign_in"));
             Player.Click("btn_reset");
             Player.Click("dialog_positive");
             Assert.Equal(0, PlayerState.GetMoneyCount());

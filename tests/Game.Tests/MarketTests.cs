@@ -70,6 +70,31 @@ namespace Game.Tests
             Assert.Equal(L("host_sell_result", 387), Text("sell_result"));
         }
 
+        [Fact]
+        public void SaleThatTakesMoneyOverAThousandIsTheScoreTheLeaderboardShows()
+        {
+            PlayerState.AppendMoneyCount(1000);
+            PlayerState.AppendPotatoCount(10);
+            Load(Location.Market);
+            var screen = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(screen);
+            try
+            {
+                Player.Click("btn_player_state");
+                Player.Click("btn_leaderboard");
+                Player.Click("state_close");
+                Player.Click("stall_1");
+                Player.Click("sell_accept");
+                Player.Click("btn_player_state");
+                Player.Click("btn_leaderboard");
+            }
+            finally { System.Console.SetOut(console); }
+            Assert.Equal(new[] { "[leaderboard " + PConstants.LeaderboardMoney + "] no score reported",
+                "[leaderboard " + PConstants.LeaderboardMoney + "] best score: " + PlayerState.GetMoneyCount() },
+                screen.ToString().Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Where(l => l.StartsWith("[leaderboard")));
+        }
+
         [Theory]
         [InlineData(111_999, false)]
         [InlineData(112_000, true)]
