@@ -42,6 +42,8 @@ namespace Game.Tests
         public void Dispose()
         {
             Stop();
+            var log = Path.Combine(Dir, "unity.log");
+            Assert.DoesNotContain("[exception]", File.Exists(log) ? File.ReadAllText(log) : "");
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
 
