@@ -103,7 +103,7 @@ namespace Branovia.PotatoBaron.Game {
 
 					_slotInfos.Add(slotInfo);
 
-					if (slotInfo.StartTime > 0 && slotInfo.StateItem.State != PotatoState.Ok01) {
+					if (slotInfo.StartTime > 0 && slotInfo.StateItem.State != PotatoState.None) {
 						GrowPotatoIfNeeded(slotInfo);
 					} else {
 						SeedNewPotatos(slotInfo, DateTime.UtcNow.Ticks);

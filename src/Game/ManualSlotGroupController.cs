@@ -118,9 +118,9 @@ namespace Branovia.PotatoBaron.Game
 
 				    Debug.Log("[SPC] UpdateSlots : sl=" + slotInfo.Slot + "; ut=" + new System.DateTime(slotInfo.UpdateTime) + "; d=" + (slotInfo.UpdateTime - System.DateTime.UtcNow.Ticks) / System.TimeSpan.TicksPerSecond + "; ");
 					_slotInfos.Add(slotInfo);
-					// A saved non-Ok01 state with a time resumes growth, catching up the missed
+					// A saved state (other than None) with a time resumes growth, catching up the missed
 					// steps without starting a new cycle; otherwise a fresh potato is seeded.
-					if (slotInfo.UpdateTime > 0 && slotInfo.StateItem.State != PotatoState.Ok01)
+					if (slotInfo.UpdateTime > 0 && slotInfo.StateItem.State != PotatoState.None)
 					{
 						GrowPotatoIfNeeded(slotInfo, false);
 					}

@@ -65,7 +65,7 @@ namespace Game.Tests
         public void FieldCatchesUpTheStepsItsProgressPassed(double progress, PotatoState expected)
         {
             ShopUtils.SetPurchasedOrAdd(Purchase.HomeSeedField1, true);
-            PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok02, Ago(progress * FieldSeconds));
+            PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok01, Ago(progress * FieldSeconds));
             Load();
             Assert.Equal(expected, State("field_Home_1"));
             Assert.Equal(expected, PotatoGrowUtils.GetSlotState(PotatoSlot.HomeField01));
@@ -74,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void BushAwayForLongStopsRipeWithoutBeingHarvested()
         {
-            PotatoGrowUtils.SaveSeparateSlotInfo(PotatoSlot.HomeManual011, PotatoState.Ok02, Ago(3600));
+            PotatoGrowUtils.SaveSeparateSlotInfo(PotatoSlot.HomeManual011, PotatoState.Ok01, Ago(3600));
             PotatoGrowUtils.SaveSeparateSlotInfo(PotatoSlot.HomeManual013, PotatoState.Rot09, Ago(3600));
             Load();
             Assert.Contains(State("bush_011"), new[] { PotatoState.Ok071, PotatoState.Ok072, PotatoState.Ok073 });
