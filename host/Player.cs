@@ -35,6 +35,17 @@ namespace Host
             EngineHost.Frame();
         }
 
+        /// <summary>
+        /// Ends the scene's objects as Unity does when the application quits: their OnDisable and
+        /// OnDestroy run in one last frame.
+        /// </summary>
+        public static void Quit()
+        {
+            foreach (var go in EngineHost.SceneObjects.Where(o => o.transform.parent == null))
+                UnityEngine.Object.Destroy(go);
+            EngineHost.Frame();
+        }
+
         public static void Click(string name)
         {
             Find(name, true).GetComponent<Button>().onClick.Invoke();

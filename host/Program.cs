@@ -1,6 +1,7 @@
 /*
  * The start: loads location_home, then runs frames at about 30 a second while it reads typed
- * commands from standard input, until `quit`, the end of input or the game quits.
+ * commands from standard input, until `quit`, the end of input or the game quits; then it ends the
+ * game's objects as Unity does on quit.
  */
 using System;
 using System.Globalization;
@@ -36,6 +37,7 @@ namespace Host
                 }
                 line = Console.In.ReadLineAsync();
             }
+            Player.Quit();
         }
 
         private static void Run(string[] words)

@@ -80,9 +80,7 @@ namespace Game.Tests
 
         private static void Stop()
         {
-            foreach (var go in EngineHost.SceneObjects.Where(o => o.transform.parent == null))
-                UnityEngine.Object.Destroy(go);
-            EngineHost.Frame();
+            Player.Quit();
             EngineHost.Reset();
         }
 

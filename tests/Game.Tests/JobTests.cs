@@ -332,6 +332,12 @@ namespace Game.Tests
             Assert.Equal(L("social_parasite_fine_dialog_title"), Text("dialog_title"));
             Player.Wait(0.6);
             Assert.Equal("950", Text("money"));
+
+            // A session that began three days ago ends with its last play time written on quit.
+            Set("PContext_game_activity_time", Ago(3 * 86400));
+            Restart();
+            Frames(2);
+            Assert.Equal(950, PlayerState.GetMoneyCount());
         }
 
         [Fact]
