@@ -1,7 +1,7 @@
 /*
  * The tutorial and the achievements: the task chosen for each location and what skipping ends,
- * steps that advance on game events, achievement thresholds and bonuses, and panels shown one at
- * a time.
+ * steps that advance on game events (the bad-field hint included), achievement thresholds and
+ * bonuses, and panels shown one at a time.
  */
 using System.Linq;
 using Branovia.PotatoBaron.Game;
@@ -59,6 +59,31 @@ namespace Game.Tests
             Assert.True(TaskUtils.IsTaskCompleted(Task.Task_03_VegetableCollect));
             Assert.Equal(L("task_03_vegetable_collect_completed"), Text("task_text"));
             Assert.Equal(0, PlayerState.GetMoneyCount());
+        }
+
+        [Fact]
+        public void FieldFallingSickAfterTheTutorialShowsTheHintWhoseTapHeals()
+        {
+            foreach (var task in TaskItem.MainThread.Keys.Where(t => t < Task.Task_25_WaitBadField))
+                TaskUtils.SetTaskCompleted(task, true);
+            ShopUtils.SetPurchasedOrAdd(Purchase.HomeSeedField1, true);
+            var seconds = PotatoGrowUtils.GetSlotDuration(PotatoSlot.HomeField01) / (double)System.TimeSpan.TicksPerSecond;
+            // The field steps on from Ok04 in play, falling sick one time in four.
+            var tries = 0;
+            do
+            {
+                PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok04, Ago(0.68 * seconds - 0.1));
+                Load();
+                Player.Wait(0.2);
+            } while (State("field_Home_1") != PotatoState.Bug05 && ++tries < 100);
+            Assert.Equal(L("task_25_02_bad_field_info"), Text("task_text"));
+
+            Player.Click("task_ok");
+            Assert.Equal(L("heal_field_for_video_dialog_title"), Text("dialog_title"));
+            Player.Click("dialog_positive");
+            EngineHost.Frame();
+            Assert.Equal(PotatoState.Ok06, State("field_Home_1"));
+            Assert.Equal(L("task_25_04_bad_field_healed"), Text("task_text"));
         }
 
         [Theory]
