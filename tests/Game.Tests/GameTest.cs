@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using AppodealAds.Unity.Api;
+using Branovia.PotatoBaron.Game;
 using Branovia.PotatoBaron.Game.Effects;
 using Branovia.PotatoBaron.Game.Locations;
 using Branovia.PotatoBaron.Game.Potato;
@@ -96,6 +97,9 @@ namespace Game.Tests
         protected static long Get(string pref) => Context.DataHelper.GetLong(pref);
 
         protected static void Set(string pref, long value) => Context.DataHelper.SetLong(pref, value);
+
+        /// <summary>How long Home field 1 takes to grow, in seconds.</summary>
+        protected static double FieldSeconds => PotatoGrowUtils.GetSlotDuration(PotatoSlot.HomeField01) / (double)TimeSpan.TicksPerSecond;
 
         protected static long Ago(double seconds) => DateTime.UtcNow.Ticks - (long)(seconds * TimeSpan.TicksPerSecond);
 

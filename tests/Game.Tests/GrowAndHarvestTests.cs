@@ -16,8 +16,6 @@ namespace Game.Tests
 {
     public class GrowAndHarvestTests : GameTest
     {
-        private static double FieldSeconds => PotatoGrowUtils.GetSlotDuration(PotatoSlot.HomeField01) / (double)TimeSpan.TicksPerSecond;
-
         [Theory]
         [InlineData("", false, false, 900)]
         [InlineData("HomeTable HomeShovel", false, false, 1500)]

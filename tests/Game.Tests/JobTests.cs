@@ -81,7 +81,7 @@ namespace Game.Tests
             Assert.InRange(PlayerState.GetPotatoCount(), 945, 1035);
             Assert.Equal(PotatoState.Ok01, State("field_Home_1"));
 
-            PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Bug05, Ago(0.7 * FieldDuration / TimeSpan.TicksPerSecond));
+            PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Bug05, Ago(0.7 * FieldSeconds));
             Load();
             Player.Click("field_Home_1_heal");
             Assert.Equal(L("heal_field_for_video_dialog_title"), Text("dialog_title"));
@@ -96,7 +96,7 @@ namespace Game.Tests
         {
             ShopUtils.SetPurchasedOrAdd(Purchase.HomeSeedField1, true);
             FertiliserUtils.AddCount(3);
-            PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok02, Ago(0.2 * FieldDuration / TimeSpan.TicksPerSecond));
+            PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok02, Ago(0.2 * FieldSeconds));
             Load();
             Assert.Equal("x3", Text("fertiliser_count"));
 

@@ -67,12 +67,11 @@ namespace Game.Tests
             foreach (var task in TaskItem.MainThread.Keys.Where(t => t < Task.Task_25_WaitBadField))
                 TaskUtils.SetTaskCompleted(task, true);
             ShopUtils.SetPurchasedOrAdd(Purchase.HomeSeedField1, true);
-            var seconds = PotatoGrowUtils.GetSlotDuration(PotatoSlot.HomeField01) / (double)System.TimeSpan.TicksPerSecond;
             // The field steps on from Ok04 in play, falling sick one time in four.
             var tries = 0;
             do
             {
-                PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok04, Ago(0.68 * seconds - 0.1));
+                PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok04, Ago(0.68 * FieldSeconds - 0.1));
                 Load();
                 Player.Wait(0.2);
             } while (State("field_Home_1") != PotatoState.Bug05 && ++tries < 100);
