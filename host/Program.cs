@@ -6,6 +6,7 @@
 using System;
 using System.Globalization;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 
 namespace Host
@@ -15,7 +16,7 @@ namespace Host
         public static void Main()
         {
             Player.Start();
-            var line = Console.In.ReadLineAsync();
+            var line = Task.Run(Console.In.ReadLine);
             while (!EngineHost.QuitRequested)
             {
                 if (!line.IsCompleted)
@@ -35,7 +36,7 @@ namespace Host
                 {
                     Console.WriteLine("error: " + e.Message);
                 }
-                line = Console.In.ReadLineAsync();
+                line = Task.Run(Console.In.ReadLine);
             }
             Player.Quit();
         }
