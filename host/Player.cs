@@ -28,10 +28,12 @@ namespace Host
     {
         private static ILookup<GameObject, GameObject> _children;
 
-        public static void Start()
+        /// <summary>Loads location_home; beforeFirstFrame (for the tests) may set stored values before its first frame.</summary>
+        public static void Start(Action beforeFirstFrame = null)
         {
             EngineHost.SceneBuilder = Scenes.Build;
             SceneManager.LoadScene(Scenes.Names[0]);
+            beforeFirstFrame?.Invoke();
             EngineHost.Frame();
         }
 

@@ -55,7 +55,7 @@ namespace Game.Tests
             Start(beforeFirstFrame);
         }
 
-        /// <summary>Player.Start in its two steps, so a test can set stored values (as a long absence leaves them) before the first frame.</summary>
+        /// <summary>Fresh plugin stand-ins, then Player.Start; a test can set stored values (as a long absence leaves them) before the first frame.</summary>
         private static void Start(Action beforeFirstFrame = null)
         {
             EngineHost.Reset();
@@ -68,15 +68,7 @@ namespace Game.Tests
             NPBinding.GameServices = new GameServices();
             NPBinding.CloudServices = new CloudServices();
             NPBinding.Billing = new Billing();
-            if (beforeFirstFrame == null)
-            {
-                Player.Start();
-                return;
-            }
-            EngineHost.SceneBuilder = Scenes.Build;
-            SceneManager.LoadScene(Scenes.Names[0]);
-            beforeFirstFrame();
-            EngineHost.Frame();
+            Player.Start(beforeFirstFrame);
         }
 
         private static void Stop()
