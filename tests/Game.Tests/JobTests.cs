@@ -26,8 +26,6 @@ namespace Game.Tests
 {
     public class JobTests : GameTest
     {
-        private static long FieldDuration => PotatoGrowUtils.GetSlotDuration(PotatoSlot.HomeField01);
-
         [Fact]
         public void Job01_StartShowsBannerAndSavedCounters()
         {
@@ -107,8 +105,8 @@ namespace Game.Tests
             Player.Click("dialog_positive");
 
             Assert.Equal(2, FertiliserUtils.GetCount());
-            var left = PotatoGrowUtils.GetFieldSlotUpdateTime(PotatoSlot.HomeField01) + FieldDuration - DateTime.UtcNow.Ticks;
-            Assert.InRange(left, 0.4 * FieldDuration - 2e7, 0.4 * FieldDuration + 2e7);
+            var left = FieldSeconds - (DateTime.UtcNow.Ticks - PotatoGrowUtils.GetFieldSlotUpdateTime(PotatoSlot.HomeField01)) / (double)TimeSpan.TicksPerSecond;
+            Assert.InRange(left, 0.4 * FieldSeconds - 2, 0.4 * FieldSeconds + 2);
             Player.Wait(0.6);
             Assert.Equal("x2", Text("fertiliser_count"));
         }
