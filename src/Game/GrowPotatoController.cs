@@ -293,7 +293,7 @@ namespace Branovia.PotatoBaron.Game {
 					var c = info.View.GetComponent<PolygonCollider2D>();
 					Bounds bounds = c.bounds;
 					position.z = bounds.center.z;
-					return bounds.Contains(position) && info.StartTime > 0;
+					return bounds.Contains(position) && info.StartTime > 0 && !info.StateItem.Final;
 				}
 				return false;
 			});

@@ -358,8 +358,7 @@ namespace Branovia.PotatoBaron.Game
 								{
 									_commonPotatoScene.AddVegetablesCount(vegetableCount, true);
 									// Unlike potatoes, the vegetable task progress is reported
-									// only after the animation finishes, and never when the slot
-									// has no view.
+									// only after the animation finishes.
 									_taskController.OnManualVegetableCollected(slotInfo.Slot, vegetableCount, updatedCount);
 								});
 						Context.SoundPlayer.PlaySound("sound_collect_vegetable", 0.5f);
@@ -367,6 +366,7 @@ namespace Branovia.PotatoBaron.Game
 					else
 					{
 						_commonPotatoScene.AddVegetablesCount(vegetableCount, true);
+						_taskController.OnManualVegetableCollected(slotInfo.Slot, vegetableCount, updatedCount);
 					}
 
 					SeedNewPotato(slotInfo);

@@ -99,15 +99,14 @@ namespace Branovia.PotatoBaron.Game
             TaskPathDialog.PathClickHandler pathOneHandler, TaskPathDialog.PathClickHandler pathTwoHandler, Dialog.DialogHiddenHandler onHidden = null)
         {
             var dialog = Instantiate(_taskPathDialogPrefab);
-            // Unlike the other dialogs, onHidden is never attached here, so a handler passed to
-            // this method is not called when the dialog hides.
             dialog.GetComponent<TaskPathDialog>()
                 .SetTitle(titleKey)
                 .SetMessage(messageKey)
                 .SetPathOneText(pathOneKey)
                 .SetPathTwoText(pathTwoKey)
                 .SetPathOneListener(pathOneHandler)
-                .SetPathTwoListener(pathTwoHandler);
+                .SetPathTwoListener(pathTwoHandler)
+                    .AddHiddenHandler(onHidden);
 
             ShowDialog(dialog);
             return dialog.GetComponent<TaskPathDialog>();

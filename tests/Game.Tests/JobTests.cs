@@ -109,6 +109,13 @@ namespace Game.Tests
             Assert.InRange(left, 0.4 * FieldSeconds - 2, 0.4 * FieldSeconds + 2);
             Player.Wait(0.6);
             Assert.Equal("x2", Text("fertiliser_count"));
+
+            // A ripe field takes no fertiliser.
+            PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok073, Ago(FieldSeconds));
+            Load();
+            Player.Drag("fertiliser", delta.x / scale, delta.y / scale);
+            Assert.Null(Text("dialog_title"));
+            Assert.Equal(2, FertiliserUtils.GetCount());
         }
 
         [Fact]

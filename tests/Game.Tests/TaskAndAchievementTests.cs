@@ -62,6 +62,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClosingThePathDialogWithTheBackKeyShowsTheTaskAgain()
+        {
+            foreach (var task in TaskItem.MainThread.Keys.Where(t => t < Task.Task_10_OpenSellVegetable))
+                TaskUtils.SetTaskCompleted(task, true);
+            Load(Location.Market);
+            Player.Click("task_ok");
+            Player.Click("task_ok");
+            Assert.True(Shown("task_path_dialog"));
+            Player.Back();
+            Assert.False(Shown("task_path_dialog"));
+            Assert.Equal(L("task_10_open_sell_vegetable"), Text("task_text"));
+        }
+
+        [Fact]
         public void FieldFallingSickAfterTheTutorialShowsTheHintWhoseTapHeals()
         {
             foreach (var task in TaskItem.MainThread.Keys.Where(t => t < Task.Task_25_WaitBadField))
@@ -99,6 +113,18 @@ namespace Game.Tests
             Assert.Equal(granted ? 10 : 0, FertiliserUtils.GetCount());
             Assert.Equal(granted ? 1 : 0, PlayerState.GetVegetableCount());
             Assert.Equal(granted ? 1 : 0, Panels);
+        }
+
+        [Fact]
+        public void HomeHarvestPastOneHundredThousandGrantsItsAchievement()
+        {
+            SkipTutorial();
+            AchievementUtils.SetCompleted(Achievement.HomeCollect10KPotato, true);
+            Set("AchievementsController_collect_potato_count_Home", 99_998);
+            RipeBush();
+            Load();
+            Player.Enter("bush_011");
+            Assert.True(AchievementUtils.IsCompleted(Achievement.HomeCollect100KPotato));
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace Branovia.PotatoBaron.Library.Common
         private bool _initialized;
         /// <summary>
         /// True from the start of a save or load until its synchronise event arrives; a request
-        /// made during that time is not started.
+        /// made during that time is not started and is reported as failed.
         /// </summary>
         private bool _inAction;
         /// <summary>
@@ -64,9 +64,18 @@ namespace Branovia.PotatoBaron.Library.Common
         private void OnDisable()
         {
             // Unhooking both handlers stops a disabled component from reacting to a synchronise
-            // event that is still in flight.
+            // event that is still in flight; that operation is reported as failed.
             CloudServices.KeyValueStoreDidSynchroniseEvent -= OnGameSaved;
             CloudServices.KeyValueStoreDidSynchroniseEvent -= OnGameLoaded;
+            if (_inAction)
+            {
+                _inAction = false;
+                if (_completeHandler != null)
+                {
+                    _completeHandler(false);
+                    _completeHandler = null;
+                }
+            }
         }
 
         public void SaveGame(OperationCompletedHandler completedHandler)
@@ -118,6 +127,10 @@ namespace Branovia.PotatoBaron.Library.Common
                 NPBinding.CloudServices.SetString(DataKey, _savingData);
                 NPBinding.CloudServices.Synchronise();
             }
+            else
+            {
+                completedHandler(false);
+            }
         }
 
         /// <summary>
@@ -168,6 +181,10 @@ namespace Branovia.PotatoBaron.Library.Common
                 _completeHandler = completedHandler;
                 CloudServices.KeyValueStoreDidSynchroniseEvent += OnGameLoaded;
                 NPBinding.CloudServices.Synchronise();
+            }
+            else
+            {
+                completedHandler(false);
             }
         }
 

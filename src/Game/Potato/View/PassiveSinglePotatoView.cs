@@ -95,12 +95,12 @@ namespace Branovia.PotatoBaron.Game.Potato.View
             get => PotatoStateItem;
             set
             {
-                // The first assignment, and final or Ok01 states, update at once; other changes
-                // use the delayed update.
+                // The first assignment, final or Ok01 states, and a hidden bush update at once;
+                // other changes use the delayed update.
                 bool start = StateItem == null;
                 base.StateItem = value;
 
-                if (!start && !StateItem.Final && StateItem.State != PotatoState.Ok01) {
+                if (!start && !StateItem.Final && StateItem.State != PotatoState.Ok01 && gameObject.activeInHierarchy) {
                     StartCoroutine(UpdateImageDelayed());
                 } else {
                     UpdateImage();

@@ -176,8 +176,7 @@ namespace Branovia.PotatoBaron.Game.Tasks.Achievements
                 {
                     OnAchievementCompleted(Achievement.HomeCollect10KPotato);
                 }
-                // Counter threshold is 1000000, although the achievement name says 100K.
-                if (locationCount > 1000000 && !AchievementUtils.IsCompleted(Achievement.HomeCollect100KPotato))
+                if (locationCount > 100000 && !AchievementUtils.IsCompleted(Achievement.HomeCollect100KPotato))
                 {
                     OnAchievementCompleted(Achievement.HomeCollect100KPotato);
                 }
