@@ -44,6 +44,7 @@ namespace Branovia.PotatoBaron.Game
                 // if the music toggle was off before.
                 SoundPlayer.SetEnabled(@checked);
                 MusicPlayer.SetEnabled(@checked);
+                _musicButton.IsChecked = @checked;
             };
 
             // The music toggle touches only music, so sound can stay on with music off.

@@ -57,8 +57,8 @@ namespace Branovia.PotatoBaron.Game.Tasks
             float height = rectTransform.sizeDelta.y * rectTransform.transform.localScale.y;
             var result = new Rect(rectTransform.transform.position.x - width / 2,
                 rectTransform.transform.position.y - height / 2, width, height);
-            // Widens a too-small hole to the minimum, pushing the extra width toward the screen
-            // centre; for example width 2 on the right side moves the hole left by 0.5.
+            // Widens a too-small hole to the minimum around its centre; for example width 2 moves
+            // the hole left by 0.5.
             if (result.width < MinHoleWidth)
             {
                 if (_actionButton.transform.position.x > 0)
@@ -67,7 +67,7 @@ namespace Branovia.PotatoBaron.Game.Tasks
                 }
                 else
                 {
-                    result.position = new Vector2(result.position.x + (MinHoleWidth - result.width) / 2, result.position.y);
+                    result.position = new Vector2(result.position.x - (MinHoleWidth - result.width) / 2, result.position.y);
                 }
                 result.width = MinHoleWidth;
             }

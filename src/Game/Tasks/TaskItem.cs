@@ -349,7 +349,7 @@ namespace Branovia.PotatoBaron.Game.Tasks
                 Task.Task_13_01_FieldUpgradesInfo, new TaskItem(Task.Task_13_01_FieldUpgradesInfo,
                     TaskViewType.TextTask, Location.Home, "task_13_01_field_upgrades_info")
                 {
-                    OnActionClicked = (view, callback) => SetTasksCompletedAndNotify(callback, Task.Task_13_OpenFieldUpgrades, Task.Task_13_01_FieldUpgradesInfo)
+                    OnActionClicked = (view, callback) => SetTasksCompletedAndNotify<CommonShopDialog>(callback, Task.Task_13_OpenFieldUpgrades, Task.Task_13_01_FieldUpgradesInfo)
                 }
             },
             {

@@ -222,11 +222,10 @@ namespace Branovia.PotatoBaron.Game.Tasks
 
         public void Hide()
         {
-            // The callback is told before deactivation. Destroy removes only this component, and
-            // the GameObject stays inactive.
+            // The callback is told before deactivation; the view's GameObject is then destroyed.
             _callback.OnHidden(this);
             gameObject.SetActive(false);
-            Destroy(this);
+            Destroy(gameObject);
         }
         
         public virtual void Setup(TaskItem taskItem)

@@ -84,9 +84,9 @@ namespace Branovia.PotatoBaron.Library.Dialogs
 			Debug.Log("[CCV] UpdateView : " + _count + "; " + (_resultValueText != null) +"; " + (_calcResultValue == null) + "; " + MathA.Ceil(_count * _rate) + "; ");
 			if ( _resultValueText != null)
 			{
-				// Without a calculator the result is the float product rounded up by MathA.Ceil,
-				// e.g. count 3 at rate 1.5 gives 4.5 and shows 5.
-				long resultValue = _calcResultValue == null ? MathA.Ceil(_count * _rate) : _calcResultValue(_count, _rate);
+				// Without a calculator the result is the product, taken in decimal, rounded up by
+				// MathA.Ceil, e.g. count 3 at rate 1.5 gives 4.5 and shows 5.
+				long resultValue = _calcResultValue == null ? MathA.Ceil(_count * (decimal) _rate) : _calcResultValue(_count, _rate);
 				_resultValueText.SetText(_resultTextKey, resultValue);
 			}
 		}
@@ -176,6 +176,10 @@ namespace Branovia.PotatoBaron.Library.Dialogs
 			set
 			{
 				_rateTextKey = value;
+				if (_rateText != null)
+				{
+					_rateText.SetText(_rateTextKey, _rate);
+				}
 				UpdateView();
 			}
 		}

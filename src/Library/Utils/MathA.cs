@@ -23,6 +23,11 @@ namespace Branovia.PotatoBaron.Library.Utils
             return (long) Math.Ceiling(value);
         }
 
+        public static long Ceil(decimal value)
+        {
+            return (long) Math.Ceiling(value);
+        }
+
         public static long Round(double value)
         {
             return (long) Math.Round(value);

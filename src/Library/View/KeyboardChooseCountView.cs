@@ -63,6 +63,10 @@ namespace Branovia.PotatoBaron.Library.View
 		{
 			if (visible)
 			{
+				if (_caretUpdateCoroutine != null)
+				{
+					StopCoroutine(_caretUpdateCoroutine);
+				}
 				_caretUpdateCoroutine = StartCoroutine(BlinkCaret());
 			}
 			else

@@ -79,7 +79,7 @@ namespace Branovia.PotatoBaron.Game.Locations.Market
 		{
 			PlayerState.AppendPotatoCount(-count);
 			// Proceeds round up. For example, 7 potatoes at 4.3 gives 30.1, which becomes 31.
-			var money = PlayerState.AppendMoneyCount(MathA.Ceil(count * rate));
+			var money = PlayerState.AppendMoneyCount(MathA.Ceil(count * (decimal) rate));
 			_taskController.OnPotatoSold(count, rate);
 			_achievementsController.OnPotatoSold(count, rate, marketNumber);
 			GetComponent<CommonPotatoScene>().AddPotatoCount(-count);
@@ -100,7 +100,7 @@ namespace Branovia.PotatoBaron.Game.Locations.Market
 		private void SellVegetable(float rate, long count)
 		{
 			PlayerState.AppendVegetableCount(-count);
-			var money = PlayerState.AppendMoneyCount(MathA.Ceil(count * rate));
+			var money = PlayerState.AppendMoneyCount(MathA.Ceil(count * (decimal) rate));
 			_taskController.OnVegetableSold(count, rate);
 			_achievementsController.OnVegetableSold(count, rate);
 			GetComponent<CommonPotatoScene>().AddVegetablesCount(-count);
