@@ -61,14 +61,7 @@ namespace Branovia.PotatoBaron.Game.Tasks
             // the hole left by 0.5.
             if (result.width < MinHoleWidth)
             {
-                if (_actionButton.transform.position.x > 0)
-                {
-                    result.position = new Vector2(result.position.x - (MinHoleWidth - result.width) / 2, result.position.y);
-                }
-                else
-                {
-                    result.position = new Vector2(result.position.x - (MinHoleWidth - result.width) / 2, result.position.y);
-                }
+                result.position = new Vector2(result.position.x - (MinHoleWidth - result.width) / 2, result.position.y);
                 result.width = MinHoleWidth;
             }
             if (result.height < MinHoleHeight)

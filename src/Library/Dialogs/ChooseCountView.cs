@@ -81,7 +81,7 @@ namespace Branovia.PotatoBaron.Library.Dialogs
 				_countText.SetText(_countTextKey, _count);
 			else
 				_countText.SetText("{0:0}", _count.ToString());
-			Debug.Log("[CCV] UpdateView : " + _count + "; " + (_resultValueText != null) +"; " + (_calcResultValue == null) + "; " + MathA.Ceil(_count * _rate) + "; ");
+			Debug.Log("[CCV] UpdateView : " + _count + "; " + (_resultValueText != null) +"; " + (_calcResultValue == null) + "; " + MathA.Ceil(_count * (decimal) _rate) + "; ");
 			if ( _resultValueText != null)
 			{
 				// Without a calculator the result is the product, taken in decimal, rounded up by
