@@ -189,7 +189,7 @@ namespace Branovia.PotatoBaron.Game.Shop
                     {
                         AnalyticsUtils.SendRateOpened();
                         DataHelper.SetLong(RatedPref, 1);
-                        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.potatogame");
+                        Application.OpenURL(PConstants.GameUrl);
                     });
                 }
             }

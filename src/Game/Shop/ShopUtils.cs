@@ -14,7 +14,7 @@ namespace Branovia.PotatoBaron.Game.Shop
         /// The stored key is this prefix plus the enum member's name, so renaming a Purchase member
         /// orphans the saved state for it.
         /// </summary>
-        private const string PurchasePrefSuffix = "ShopUtils_purchased_";
+        private const string PurchasedPrefPrefix = "ShopUtils_purchased_";
 
         public static bool IsPurchased(UpgradeShopItem shopItem)
         {
@@ -44,14 +44,12 @@ namespace Branovia.PotatoBaron.Game.Shop
         /// </summary>
         public static bool IsPurchased(Purchase purchase)
         {
-            var dataHelper = Context.DataHelper;
-            return purchase == Purchase.None ||  dataHelper.GetLong(PurchasePrefSuffix + purchase) > 0;
+            return purchase == Purchase.None ||  Context.DataHelper.GetLong(PurchasedPrefPrefix + purchase) > 0;
         }
 
         public static long GetPurchaseCount(Purchase purchase)
         {
-            var dataHelper = Context.DataHelper;
-            return dataHelper.GetLong(PurchasePrefSuffix + purchase);
+            return Context.DataHelper.GetLong(PurchasedPrefPrefix + purchase);
         }
 
         public static void SetPurchasedOrAdd(UpgradeShopItem shopItem, bool purchased)
@@ -67,11 +65,11 @@ namespace Branovia.PotatoBaron.Game.Shop
         {
             if (purchased)
             {
-                Context.DataHelper.AppendLong(PurchasePrefSuffix + purchase, 1);
+                Context.DataHelper.AppendLong(PurchasedPrefPrefix + purchase, 1);
             }
             else
             {
-                Context.DataHelper.SetLong(PurchasePrefSuffix + purchase, 0);
+                Context.DataHelper.SetLong(PurchasedPrefPrefix + purchase, 0);
             }
         }
     }

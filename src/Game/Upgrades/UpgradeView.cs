@@ -10,7 +10,7 @@ namespace Branovia.PotatoBaron.Game.Upgrades
 
         public void UpdateUpradeState()
         {
-            gameObject.SetActive((_conflictionPurchase == 0 || !ShopUtils.IsPurchased(_conflictionPurchase)) && ShopUtils.IsPurchased(_purchase));
+            gameObject.SetActive((_conflictionPurchase == Purchase.None || !ShopUtils.IsPurchased(_conflictionPurchase)) && ShopUtils.IsPurchased(_purchase));
         }
     }
 }

@@ -77,11 +77,11 @@ namespace Branovia.PotatoBaron.Game.Shop.View
 
             if (_bigImage != null)
             {
-                _bigImage.sprite = Resources.Load<Sprite>("CommonShopItems/big_prem/" + item.BigIconKey);
+                _bigImage.sprite = Resources.Load<Sprite>(PremShopItem.BigIconsFolder + "/" + item.BigIconKey);
             }
             if (_descriptionImage != null)
             {
-                _descriptionImage.sprite = Resources.Load<Sprite>("CommonShopItems/description_prem/" + item.DescriptionIconKey);
+                _descriptionImage.sprite = Resources.Load<Sprite>(PremShopItem.DescriptionIconsFolder + "/" + item.DescriptionIconKey);
             }
 
 

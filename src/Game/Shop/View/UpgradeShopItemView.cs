@@ -54,8 +54,7 @@ namespace Branovia.PotatoBaron.Game.Shop.View
 
             // The icon path is "IconFolder/IconName" under a Resources folder. If no sprite
             // matches, Load returns null and the image is left without a sprite.
-            var imageResource = Resources.Load<Sprite>(item.IconFolder + "/" + item.IconName);
-            _image.sprite = imageResource;
+            _image.sprite = Resources.Load<Sprite>(item.IconFolder + "/" + item.IconName);
             _image.SetNativeSize();
             _titleText.SetText(_item.NameKey);
             
@@ -128,12 +127,11 @@ namespace Branovia.PotatoBaron.Game.Shop.View
                     texts.Add(new System.Tuple<string, object[]>("si_bonus_for_fields", new object[0]));
                 }
                 
-                // Despite its name, this becomes true after the first group and then selects the
-                // comma separator.
-                var first = false;
+                // True after the first group, which selects the comma separator.
+                var afterFirst = false;
                 for (var i = 0; i < upgradeItem.SlotGroups.Count; i++)
                 {
-                    if (first)
+                    if (afterFirst)
                     {
                         texts.Add(new System.Tuple<string, object[]>(", ", new object[0]));
                     }
@@ -143,7 +141,7 @@ namespace Branovia.PotatoBaron.Game.Shop.View
                     }
                     
                     texts.Add(new System.Tuple<string, object[]>(PotatoSlotGroupsContainer.Get(upgradeItem.SlotGroups[i]).NameKey, new object[0]));
-                    first = true;
+                    afterFirst = true;
                 }
                 
                 _descriptionText.SetMultiText(string.Empty, texts.ToArray());
