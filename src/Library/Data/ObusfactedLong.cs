@@ -29,8 +29,8 @@ namespace Branovia.PotatoBaron.Library.Data
                 // MathA.Ceil(90), say 37, which leaves _value2 at 63. A negative value draws from
                 // the mirrored range.
                 _value1 = value >= 0
-                    ? MathA.Random((long)0, MathA.Ceil(value * 0.9))
-                    : MathA.Random(MathA.Ceil(value * 0.9), (long)0);
+                    ? MathA.Random(0, MathA.Ceil(value * 0.9))
+                    : MathA.Random(MathA.Ceil(value * 0.9), 0);
                 _value2 = value - _value1;
             }
         }
