@@ -39,13 +39,13 @@ namespace Branovia.PotatoBaron.Game.Tasks
         /// </summary>
         void OnEnable()
         {
-            StartCoroutine(TypeProgramm());
+            StartCoroutine(AlternateImages());
         }
 
         /// <summary>
         /// The loop never ends; it stops only when the object is deactivated or destroyed.
         /// </summary>
-        IEnumerator<WaitForSeconds> TypeProgramm()
+        IEnumerator<WaitForSeconds> AlternateImages()
         {
             while (true)
             {

@@ -121,12 +121,12 @@ namespace Branovia.PotatoBaron.Game.Tasks
 
 			if (_taskItem.FixPosition)
 			{
-				float targetY = _viewParent.transform.position.y;
-				// Clamped between targetY plus BotShift (doubled 2.5 times for MoveMars or
-				// DoubledShift, so -5 instead of -2) and targetY, so the panel only moves down,
+				float currentY = _viewParent.transform.position.y;
+				// Clamped between currentY plus BotShift (doubled 2.5 times for MoveMars or
+				// DoubledShift, so -5 instead of -2) and currentY, so the panel only moves down,
 				// and only by a limited amount.
-				float newY = Mathf.Clamp(holeRect.yMin - _viewParent.GetComponent<RectTransform>().sizeDelta.y / 2, targetY + BotShift * (
-					_taskItem.Task == Task.MoveMars || _taskItem.DoubledShift ? 2.5f : 1f), targetY);
+				float newY = Mathf.Clamp(holeRect.yMin - _viewParent.GetComponent<RectTransform>().sizeDelta.y / 2, currentY + BotShift * (
+					_taskItem.Task == Task.MoveMars || _taskItem.DoubledShift ? 2.5f : 1f), currentY);
 				_viewParent.transform.position = new Vector3(_viewParent.transform.position.x, newY, _viewParent.transform.position.z);
 			}
 

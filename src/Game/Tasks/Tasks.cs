@@ -251,12 +251,12 @@ namespace Branovia.PotatoBaron.Game.Tasks
             base.Setup(taskItem);
 
             // Rewarded tasks get a reward line joined to the task text with a space. The reward
-            // amount passed to the format is always 500.
+            // amount passed to the format is TaskController.Reward.
             if (taskItem.Reward)
             {
                 _text.SetMultiText(" ",
                     Tuple.Create(taskItem.TextKey, taskItem.FormatData),
-                    Tuple.Create("TaskController_reward_format", new object[] { 500L }));
+                    Tuple.Create("TaskController_reward_format", new object[] { TaskController.Reward }));
             }
             else
             {

@@ -259,8 +259,8 @@ namespace Branovia.PotatoBaron.Game.Tasks.Achievements
         {
             // Unlike potato sales, a zero count still bumps the sales counter and can still show a
             // queued panel.
-            long sellVegetableCountPref = DataHelper.AppendLong(SellVegetableCounterPref, count);
-            if (sellVegetableCountPref > 10 && !AchievementUtils.IsCompleted(Achievement.MarketSold10Vegetables))
+            long soldVegetableCount = DataHelper.AppendLong(SellVegetableCounterPref, count);
+            if (soldVegetableCount > 10 && !AchievementUtils.IsCompleted(Achievement.MarketSold10Vegetables))
             {
                 OnAchievementCompleted(Achievement.MarketSold10Vegetables);
             }
@@ -302,13 +302,11 @@ namespace Branovia.PotatoBaron.Game.Tasks.Achievements
             AchievementItem achievementItem = AchievementItemsContainer.Get(achievement);
             if (achievementItem.FertiliserBonus > 0)
             {
-                var view = FindObjectOfType<GameLocationViewController>();
-                view.AddFertiliserCount(achievementItem.FertiliserBonus, true);
+                FindObjectOfType<GameLocationViewController>().AddFertiliserCount(achievementItem.FertiliserBonus, true);
             }
             if (achievementItem.VegetableBonus > 0)
             {
-                var view = FindObjectOfType<CommonPotatoScene>();
-                view.AddVegetablesCount(achievementItem.VegetableBonus, true);
+                FindObjectOfType<CommonPotatoScene>().AddVegetablesCount(achievementItem.VegetableBonus, true);
             }
         }
 

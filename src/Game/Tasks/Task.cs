@@ -161,8 +161,8 @@ namespace Branovia.PotatoBaron.Game.Tasks
         /// The argument is a PotatoSlot, so implementers compare it with slot values such as
         /// HomeField01 (101), not with PotatoSlotGroup members.
         /// </summary>
-        void OnFieldWentWrong(PotatoSlot slotGroup);
+        void OnFieldWentWrong(PotatoSlot slot);
 
-        void OnFieldHealed(PotatoSlot slotGroup);
+        void OnFieldHealed(PotatoSlot slot);
     }
 }
