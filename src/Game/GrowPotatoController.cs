@@ -50,8 +50,7 @@ namespace Branovia.PotatoBaron.Game {
 		}
 
 	    public void HealField (PotatoFieldView view) {
-	        var dialogs = (DialogsContainer) FindObjectOfType<PotatoDialogsContainer>();
-	        dialogs.ShowTwoButtonsDialog("heal_field_for_video_dialog_title", "heal_field_for_video_dialog_message", delegate {
+	        FindObjectOfType<PotatoDialogsContainer>().ShowTwoButtonsDialog("heal_field_for_video_dialog_title", "heal_field_for_video_dialog_message", delegate {
 	            if (!PremPurchaseUtils.IsPurchased(PremPurchase.NoAd)) {
 	                Context.AdsHelper.PlayVideo(delegate { HealPotato(view.Slot); });
 	            } else {
@@ -290,8 +289,7 @@ namespace Branovia.PotatoBaron.Game {
 		public void TryApplyFertiliser(Vector3 position) {
 			PotatoSlotInfo slotInfo = _slotInfos.FirstOrDefault(info => {
 				if (info.View != null) {
-					var c = info.View.GetComponent<PolygonCollider2D>();
-					Bounds bounds = c.bounds;
+					Bounds bounds = info.View.GetComponent<PolygonCollider2D>().bounds;
 					position.z = bounds.center.z;
 					return bounds.Contains(position) && info.StartTime > 0 && !info.StateItem.Final;
 				}

@@ -161,8 +161,7 @@ namespace Branovia.PotatoBaron.Game
 			{
 				// Each step takes between 1/9 and 1/7 of Duration, so a full cycle is about 7 to 9
 				// steps; with Duration 63,000 ticks a step is 7,000 to 9,000.
-				var dt = MathA.Random(slotInfo.Duration / 9, slotInfo.Duration / 7);
-				slotInfo.UpdateTime += dt;
+				slotInfo.UpdateTime += MathA.Random(slotInfo.Duration / 9, slotInfo.Duration / 7);
 
 				var nextStates = PotatoStateItemsContainer.Get(slotInfo.StateItem.NextStates);
 
@@ -290,8 +289,7 @@ namespace Branovia.PotatoBaron.Game
 		private void OnPotatoHoover(ActivePotatoView potatoView)
 		{
 			// Throws if the touched view has no info, for example for an unpurchased slot.
-			var slotInfo = _slotInfos.First(info => info.View == potatoView);
-			TryCollectPotato(slotInfo, false);
+			TryCollectPotato(_slotInfos.First(info => info.View == potatoView), false);
 		}
 
 		private void TryCollectPotato(PotatoSlotInfo slotInfo, bool auto)

@@ -6,7 +6,7 @@ namespace Branovia.PotatoBaron.Game
 {
     public static class PConstants
     {
-        #region Events
+        #region Links
 
         public const string GameUrl               = "https://play.google.com/store/apps/details?id=com.example.potatogame";
 

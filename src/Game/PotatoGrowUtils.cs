@@ -12,8 +12,8 @@ namespace Branovia.PotatoBaron.Game
     public static class PotatoGrowUtils
     {
 
-        private const string StatePrefSuffix = "PotatoGrowUtils_state_";
-        private const string TimePrefSuffix = "PotatoGrowUtils_time_";
+        private const string StatePrefPrefix = "PotatoGrowUtils_state_";
+        private const string TimePrefPrefix = "PotatoGrowUtils_time_";
 
         /// <summary>
         /// Base harvest of the slot's group plus purchased upgrade bonuses, then multiplied by 1.5
@@ -59,31 +59,31 @@ namespace Branovia.PotatoBaron.Game
         /// </summary>
         public static void SaveSeparateSlotInfo(PotatoSlot slot, PotatoState state, long updateTime)
         {
-            DataHelper.SetLong(StatePrefSuffix + slot, (int) state);
-            DataHelper.SetLong(TimePrefSuffix + slot, updateTime);
+            DataHelper.SetLong(StatePrefPrefix + slot, (int) state);
+            DataHelper.SetLong(TimePrefPrefix + slot, updateTime);
         }
 
         public static void SaveFieldSlotInfo(PotatoSlot slot, PotatoState state, long updateTime)
         {
-            DataHelper.SetLong(StatePrefSuffix + slot, (int) state);
-            DataHelper.SetLong(TimePrefSuffix + slot, updateTime);
+            DataHelper.SetLong(StatePrefPrefix + slot, (int) state);
+            DataHelper.SetLong(TimePrefPrefix + slot, updateTime);
         }
 
         public static PotatoState GetSlotState(PotatoSlot slot)
         {
             // Reads back the int value written by the save methods. A slot that was never saved
             // yields whatever DataHelper returns for a missing key.
-            return (PotatoState) DataHelper.GetLong(StatePrefSuffix + slot);
+            return (PotatoState) DataHelper.GetLong(StatePrefPrefix + slot);
         }
 
         public static long GetSeparateSlotUpdateTime(PotatoSlot slot)
         {
-            return DataHelper.GetLong(TimePrefSuffix + slot);
+            return DataHelper.GetLong(TimePrefPrefix + slot);
         }
 
         public static long GetFieldSlotUpdateTime(PotatoSlot slot)
         {
-            return DataHelper.GetLong(TimePrefSuffix + slot);
+            return DataHelper.GetLong(TimePrefPrefix + slot);
         }
 
         /// <summary>

@@ -70,21 +70,21 @@ namespace Branovia.PotatoBaron.Game
 
             _fbButton.onClick.AddListener(delegate ()
             {
-                Application.OpenURL("https://www.facebook.com/examplestudio/");
+                Application.OpenURL(PConstants.FbUrl);
             });
 
             _instButton.onClick.AddListener(delegate ()
             {
-                Application.OpenURL("https://www.instagram.com/examplestudio/");
+                Application.OpenURL(PConstants.InstUrl);
             });
 
             _vkButton.onClick.AddListener(delegate ()
             {
-                Application.OpenURL("https://vk.com/examplestudio");
+                Application.OpenURL(PConstants.VkUrl);
             });
 
             // Shows the flag for whichever locale is current when the dialog opens.
-            UpdateLocaleText();
+            UpdateLocaleImage();
         }
 
         private void BuyNoAd()
@@ -115,12 +115,12 @@ namespace Branovia.PotatoBaron.Game
         /// </summary>
         private void OnEnable()
         {
-            Messenger.AddListener("MessengerKeys_services_sign_in_chnaged", UpdateSighInState);
+            Messenger.AddListener(MessengerKeys.ServicecSignInChanged, UpdateSighInState);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessengerKeys_services_sign_in_chnaged", UpdateSighInState);
+            Messenger.RemoveListener(MessengerKeys.ServicecSignInChanged, UpdateSighInState);
         }
 
         private void SaveGame()
@@ -242,10 +242,10 @@ namespace Branovia.PotatoBaron.Game
                 image.UpdateSprite();
             }
 
-            UpdateLocaleText();
+            UpdateLocaleImage();
         }
 
-        private void UpdateLocaleText()
+        private void UpdateLocaleImage()
         {
             string localeKey = LocaleHelper.GetCurrentLocaleKey();
             // First throws if no entry's LocaleKey equals the current key, so _localeSprites needs

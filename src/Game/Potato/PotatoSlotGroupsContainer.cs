@@ -48,9 +48,9 @@ namespace Branovia.PotatoBaron.Game.Potato
             return items.Values.ToList();
         }
 
-        public static PotatoSlotGroupItem Get(PotatoSlotGroup state) {
+        public static PotatoSlotGroupItem Get(PotatoSlotGroup slotGroup) {
             // Throws KeyNotFoundException for a group with no entry; groups are not checked first.
-            return items[state];
+            return items[slotGroup];
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace Branovia.PotatoBaron.Game.Potato
                 {PotatoSlot.SyberiaField3, new PotatoSlotItem(PotatoSlot.SyberiaField3, Purchase.SyberiaSeedField3)},
             };
 
-            // Only a few manual slots are listed here, and the shown code never reads this set.
+            // Only a few manual slots are listed here, and nothing reads this set.
             PossibleCutSlots = new HashSet<PotatoSlot>
             {
                 PotatoSlot.HomeManual011,
