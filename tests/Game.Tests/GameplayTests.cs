@@ -1,5 +1,5 @@
 /*
- * One test for each of the game's 15 jobs (shared/JOBS.md), played through the host's scenes and
+ * One test for each thing the game offers a player, played through the host's scenes and
  * the player's input: what the player sees and what is stored afterwards.
  */
 using System;
@@ -24,10 +24,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class JobTests : GameTest
+    public class GameplayTests : GameTest
     {
         [Fact]
-        public void Job01_StartShowsBannerAndSavedCounters()
+        public void StartShowsBannerAndSavedCounters()
         {
             Assert.Equal(Location.Home, Here);
             Assert.True(Appodeal.BannerVisible);
@@ -44,7 +44,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job02_RipeBushGivesPotatoesAndBadBushIsBlocked()
+        public void RipeBushGivesPotatoesAndBadBushIsBlocked()
         {
             PotatoGrowUtils.SaveSeparateSlotInfo(PotatoSlot.HomeManual011, PotatoState.Ok073, Ago(-60));
             PotatoGrowUtils.SaveSeparateSlotInfo(PotatoSlot.HomeManual013, PotatoState.Bug091, Ago(-60));
@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job03_RipeFieldIsCollectedAndSickFieldHealed()
+        public void RipeFieldIsCollectedAndSickFieldHealed()
         {
             ShopUtils.SetPurchasedOrAdd(Purchase.HomeSeedField1, true);
             PotatoGrowUtils.SaveFieldSlotInfo(PotatoSlot.HomeField01, PotatoState.Ok073, Ago(3600));
@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job04_FertiliserHalvesRemainingTime()
+        public void FertiliserHalvesRemainingTime()
         {
             ShopUtils.SetPurchasedOrAdd(Purchase.HomeSeedField1, true);
             FertiliserUtils.AddCount(3);
@@ -119,7 +119,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job05_MarketSellsPotatoesForMoneyRoundedUp()
+        public void MarketSellsPotatoesForMoneyRoundedUp()
         {
             PlayerState.AppendPotatoCount(100);
             PlayerState.AppendVegetableCount(2);
@@ -145,7 +145,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job06_ShopsBuyForMoneyAndExplainRefusals()
+        public void ShopsBuyForMoneyAndExplainRefusals()
         {
             SkipTutorial();
             PlayerState.AppendMoneyCount(600);
@@ -173,7 +173,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job07_PremiumPurchaseAnswersUnpaidUnlessPaid()
+        public void PremiumPurchaseAnswersUnpaidUnlessPaid()
         {
             Player.Click("btn_prem_shop");
             Player.Click("buy_prem_Money1");
@@ -202,7 +202,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job08_LocationListChangesSceneUnlessLocked()
+        public void LocationListChangesSceneUnlessLocked()
         {
             Player.Click("btn_locations");
             Player.Click("go_market");
@@ -218,7 +218,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job09_PlayerStateShowsYieldAndOpensServicesShopAndSettings()
+        public void PlayerStateShowsYieldAndOpensServicesShopAndSettings()
         {
             ShopUtils.SetPurchasedOrAdd(Purchase.HomeSeedField1, true);
             Load();
@@ -240,7 +240,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job10_SettingsKeepSoundSwitchLanguageAndReset()
+        public void SettingsKeepSoundSwitchLanguageAndReset()
         {
             PlayerState.AppendMoneyCount(70);
             Player.Click("btn_player_state");
@@ -272,7 +272,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job11_TutorialShowsAdvancesAndSkips()
+        public void TutorialShowsAdvancesAndSkips()
         {
             Assert.Equal(L("task_00_greeting"), Text("task_text"));
             Player.Click("task_ok");
@@ -289,7 +289,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job12_AchievementGivesBonusAndShowsPanel()
+        public void AchievementGivesBonusAndShowsPanel()
         {
             SkipTutorial();
             ShopUtils.SetPurchasedOrAdd(Purchase.HomeTractor, true);
@@ -306,7 +306,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job13_EffectsStartAfterVideoAndAutocollectHarvests()
+        public void EffectsStartAfterVideoAndAutocollectHarvests()
         {
             Player.Touch("effect_x2");
             Assert.Equal(EffectViewState.Waiting, Effect("effect_x2"));
@@ -326,7 +326,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job14_AbsenceOfTwoDaysIsFined()
+        public void AbsenceOfTwoDaysIsFined()
         {
             SkipTutorial();
             PlayerState.AppendMoneyCount(1000);
@@ -346,7 +346,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job15_BackClosesTopDialogThenQuits()
+        public void BackClosesTopDialogThenQuits()
         {
             Player.Click("btn_player_state");
             Player.Click("btn_settings");
