@@ -54,7 +54,7 @@ namespace Branovia.PotatoBaron.Game
         }
 
         /// <summary>
-        /// The state is stored as a long through its int value. The key is the suffix constant plus
+        /// The state is stored as a long through its int value. The key is the prefix constant plus
         /// the slot's string form, so each slot gets its own key.
         /// </summary>
         public static void SaveSeparateSlotInfo(PotatoSlot slot, PotatoState state, long updateTime)
