@@ -15,7 +15,7 @@ namespace Branovia.PotatoBaron.Library.Utils
         /// </summary>
         public static long Ceil(float value)
         {
-            return (long) Math.Ceiling((decimal) value);
+            return Ceil((decimal) value);
         }
 
         public static long Ceil(double value)
